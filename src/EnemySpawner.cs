@@ -28,7 +28,7 @@ public class EnemySpawner : MonoBehaviour {
         reload = false;
         currentWave = 0;
         // Requires at least one wave; an empty array throws here.
-        nextWave = waves[0].timeToNextWave;
+        nextWave = Time.time + waves[0].timeToNextWave;
     }
 
     [Serializable]
