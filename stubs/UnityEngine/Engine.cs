@@ -24,6 +24,7 @@ namespace UnityEngine
             frames = 0;
             Time.time = 0;
             Input.Hold(new string[0], new Dictionary<string, float>(), Vector3.zero);
+            Input.Next();
             Load(scene);
         }
 
@@ -187,7 +188,7 @@ namespace UnityEngine
 
         internal bool Sees(Vector3 point)
         {
-            var p = Quaternion.Euler(-transform.rotation.eulerAngles) * (point - transform.position);
+            var p = transform.InverseTransformPoint(point);
             return Math.Abs(p.x) <= orthographicSize * 4 / 3 && Math.Abs(p.y) <= orthographicSize;
         }
     }

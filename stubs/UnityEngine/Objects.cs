@@ -109,7 +109,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-            set => localPosition = parent == null ? value : Quaternion.Euler(-parent.rotation.eulerAngles) * (value - parent.position);
+            set => localPosition = parent == null ? value : parent.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
@@ -117,6 +117,8 @@ namespace UnityEngine
             get => Quaternion.AngleAxis(angle + (parent == null ? 0 : parent.rotation.angle), Vector3.forward);
             set => angle = value.angle - (parent == null ? 0 : parent.rotation.angle);
         }
+
+        internal Vector3 InverseTransformPoint(Vector3 point) => Quaternion.Euler(-rotation.eulerAngles) * (point - position);
 
         public Vector3 up => rotation * new Vector3(0, 1, 0);
 
