@@ -97,10 +97,8 @@ namespace UnityEngine
             return true;
         }
 
-        static void Send(GameObject g, string name, object value)
-        {
-            foreach (var b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, name, value);
-        }
+        internal static bool Send(GameObject g, string name, object value) =>
+            g.components.OfType<MonoBehaviour>().ToList().Count(b => Call(b, name, value)) > 0;
 
         internal static IEnumerable<CircleCollider2D> Colliders() =>
             Live().SelectMany(g => g.components.OfType<CircleCollider2D>()).Where(c => c.enabled);

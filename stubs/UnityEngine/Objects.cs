@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value)
         {
-            if (components.OfType<MonoBehaviour>().Count(b => Engine.Call(b, methodName, value)) == 0)
+            if (!Engine.Send(this, methodName, value))
                 Console.Error.WriteLine($"SendMessage {methodName} has no receiver on {name}!");
         }
 
