@@ -178,16 +178,17 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
+        float halfWidth => orthographicSize * 4 / 3;
 
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
         public Vector3 ScreenToWorldPoint(Vector3 p) =>
-            transform.position + transform.rotation * new Vector3((p.x / 400 - 1) * orthographicSize * 4 / 3, (p.y / 300 - 1) * orthographicSize, p.z);
+            transform.position + transform.rotation * new Vector3((p.x / 400 - 1) * halfWidth, (p.y / 300 - 1) * orthographicSize, p.z);
 
         internal bool Sees(Vector3 point)
         {
             var p = transform.InverseTransformPoint(point);
-            return Math.Abs(p.x) <= orthographicSize * 4 / 3 && Math.Abs(p.y) <= orthographicSize;
+            return Math.Abs(p.x) <= halfWidth && Math.Abs(p.y) <= orthographicSize;
         }
     }
 
