@@ -182,11 +182,13 @@ public class CharacterController : MonoBehaviour
 
     public void DoDamage(int damage)
     {
+        if (health <= 0) return;
         health -= damage;
         if (health <= lowHealth)
         {
-            // Low-health tint is not reset by checkDamaged because damaged stays false on this
+            // Low-health tint is not reset by checkDamaged because damaged is cleared on this
             // branch.
+            damaged = false;
             GetComponent<SpriteRenderer>().color = new Color32((byte)colorLowHealth.H, (byte)colorLowHealth.S, (byte)colorLowHealth.V, 255);
         }
         else
@@ -195,12 +197,12 @@ public class CharacterController : MonoBehaviour
             damaged = true;
             damagedTime = Time.time;
         }
-        // No guard against further hits, so damage below zero restarts Die each time.
         if (health <= 0)
         {
             GetComponent<SpriteRenderer>().color = Color.white;
             anim.SetTrigger("Die");
             StartCoroutine(Die(anim.GetCurrentAnimatorStateInfo(0).length));
+            enabled = false;
         }
     }
 

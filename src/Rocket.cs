@@ -61,6 +61,7 @@ public class Rocket : MonoBehaviour {
     private void Explode() {
         // Clearing the target stops Update from exploding again every frame.
         target = Vector2.zero;
+        GetComponent<Collider2D>().enabled = false;
         //explosion
         Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, radius);
         foreach (Collider2D hit in hits) {
@@ -84,6 +85,7 @@ public class Rocket : MonoBehaviour {
     void AddExplosionForce(GameObject obj, float expForce, float expRadius, Vector3 expPosition)
     {
         var rb = obj.GetComponent<Rigidbody2D>();
+        if (rb == null) return;
 
         // find position and distance
         Vector3 forceDistance = obj.transform.position - expPosition;
@@ -107,7 +109,6 @@ public class Rocket : MonoBehaviour {
 
         // reset velocity to avoid weird forces and add force
         rb.velocity = Vector2.zero;
-        // Requires a Rigidbody2D on the hit object; without one this throws.
         rb.AddForce(applyForce);
     }
 

@@ -102,7 +102,13 @@ public class ShipTests
         Assert.Equal(new Color(1, 128 / 255f, 0), sprite.color);
         ship.DoDamage(20);
         Assert.Equal("Die", ship.GetComponent<Animator>().trigger);
-        Play.Run("4.9");
+        var place = ship.transform.position;
+        ship.DoDamage(20);
+        Play.Run("1 Fire1");
+        Assert.Equal(0, ship.health);
+        Assert.Equal(place, ship.transform.position);
+        Assert.Empty(Play.Clones("Bullet"));
+        Play.Run("3.9");
         Assert.Same(ship, Play.Find<CharacterController>());
         Play.Run("0.2");
         Assert.Equal(100, Play.Find<CharacterController>().health);

@@ -28,6 +28,9 @@ public class WorldTests
     public void RocketBlastHurtsAndPushesAllInRadiusButPlayerAndBulletsFallingOffWithDistance()
     {
         var ship = Play.Game();
+        var rock = new GameObject("Rock");
+        rock.transform.position = new Vector3(1, 4, 0);
+        rock.AddComponent<CircleCollider2D>();
         var near = Play.Spawn("SmallAsteroid", 2, 4);
         var far = Play.Spawn("SmallAsteroid", -4, 4);
         var outside = Play.Spawn("SmallAsteroid", 5.4f, 4);
