@@ -93,8 +93,7 @@ public class EnemySpawner : MonoBehaviour {
         float x = target.position.x + UnityEngine.Random.Range(minSpawnRadius, maxSpawnRadius) * kofX;
         float y = target.position.y + UnityEngine.Random.Range(minSpawnRadius, maxSpawnRadius) * kofY;
 
-        Vector2 spawnPosition = new Vector2(x, y);
-        return spawnPosition;
+        return new Vector2(x, y);
     }
 
     void OnDrawGizmos() {
