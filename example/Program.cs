@@ -107,7 +107,7 @@ public static class Program
         ship.spawn2 = Point(ship.gameObject, 0.4f, 0.3f);
         ship.spawn3 = Point(ship.gameObject, 0, 0.6f);
         ship.cats = cats;
-        ship.catsReloadTime = 5;
+        ship.catsReloadTime = 1;
         MainCamera().transform.SetParent(ship.transform);
 
         var spawner = new GameObject("EnemySpawner").AddComponent<EnemySpawner>();

@@ -70,20 +70,20 @@ public class ShipTests
         var ship = Play.Game();
         Camera.main.orthographicSize = 1000;
         int Cats() => Play.Clones("Cat1").Length + Play.Clones("Cat2").Length;
-        Play.Run("1 Jump");
+        Play.Run("0.3 Jump");
         Assert.Equal(0, Cats());
         Assert.False(ship.image.enabled);
-        Play.Run("4.1");
+        Play.Run("0.8");
         Assert.True(ship.image.enabled);
         Play.Run("0.02 Jump");
         Play.Run("1 Fire1 Fire2");
         Assert.InRange(Cats(), 5, 6);
         Assert.Empty(Play.Clones("Bullet"));
         Assert.Empty(Play.Clones("Rocket"));
-        Play.Run("6");
+        Play.Run("5.5");
         Assert.Equal(30, Cats());
         Assert.False(ship.image.enabled);
-        Play.Run("4.1");
+        Play.Run("1");
         Assert.True(ship.image.enabled);
     }
 
