@@ -108,7 +108,7 @@ public class CharacterController : MonoBehaviour
         if (Input.GetButton("Fire2") && Time.time > nextRocketFire && catsAvailable)
         {
             nextRocketFire = Time.time + rocketFireRate;
-            GameObject r = Instantiate(rocket, transform.position, transform.rotation);
+            GameObject r = (GameObject)Instantiate(rocket, transform.position, transform.rotation);
             Vector2 trg = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // Rocket.Move receives the mouse position in world space as its target.
             r.SendMessage("Move", trg);
@@ -170,7 +170,7 @@ public class CharacterController : MonoBehaviour
             int rand = UnityEngine.Random.Range(0, cats.Length);
             // Integer Range gives whole angles 0 to 359.
             Vector3 rotation = new Vector3(0, 0, UnityEngine.Random.Range(0, 360));
-            Instantiate(cats[rand], transform.position, Quaternion.Euler(rotation));
+            Instantiate(cats[rand], transform.position, UnityEngine.Quaternion.Euler(rotation));
             yield return new WaitForSeconds(catsFrequency);
         }
 

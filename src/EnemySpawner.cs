@@ -93,7 +93,8 @@ public class EnemySpawner : MonoBehaviour {
         float x = target.position.x + UnityEngine.Random.Range(minSpawnRadius, maxSpawnRadius) * kofX;
         float y = target.position.y + UnityEngine.Random.Range(minSpawnRadius, maxSpawnRadius) * kofY;
 
-        return new Vector2(x, y);
+        Vector2 spawnPosition = new Vector2(x, y);
+        return spawnPosition;
     }
 
     void OnDrawGizmos() {

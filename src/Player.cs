@@ -36,9 +36,9 @@ public class Player : MonoBehaviour {
     void FixedUpdate() {
         float horizontal = Input.GetAxis("Horizontal");
         float vertical = Input.GetAxis("Vertical");
-        Vector2 movement = new Vector2(horizontal, vertical);
+        Vector2 ver = new Vector2(horizontal, vertical);
         // Velocity is set, not added, so motion stops as soon as input does.
-        rb.velocity = movement*velocity;
+        rb.velocity = ver*velocity;
         
         rb.position = new Vector2(Mathf.Clamp(rb.position.x, boundary.xMin, boundary.xMax), 
                                   Mathf.Clamp(rb.position.y, boundary.yMin, boundary.yMax));
